@@ -15,6 +15,7 @@ using Microsoft.Win32;
 using Attachment = Microsoft.Office.Interop.Outlook.Attachment;
 using System.Linq.Expressions;
 using MeldaLin.Resources;
+using MeldaLin.Rest;
 using MeldaLin.Rest.Json;
 using MeldaLin.Tools;
 using MeldaLin.ViewModel;
