@@ -252,7 +252,7 @@ namespace MeldaLin
                 html.Append(currentMail.HTMLBody);
 
                 //Get html of tables
-                int lastIndex = currentMail.HTMLBody.LastIndexOf("</table>");
+                int lastIndex = currentMail.HTMLBody.IndexOf("</table>", currentMail.HTMLBody.IndexOf("<table id=\"dowLinkTable\">"));
 
                 //Add row for each dow file link at the end of existing table
                 foreach (var file in resultLinks)
@@ -260,8 +260,8 @@ namespace MeldaLin
                     string fileSizeString = GetSizeStringFromFile(file.Key);
                     string expirationDateString = GetExpirationDateString(file.Value.ExpirationDate);
 
-                    // Every row is inserted at the same index before the last "</table>" in the
-                    // body, so rows added in one call end up in reverse enumeration order. Each
+                    // Every row is inserted at the same index before the "</table>" that closes the
+                    // link table, so rows added in one call end up in reverse enumeration order. Each
                     // insert only shifts text after lastIndex, so the index stays valid across the
                     // loop.
                     html.Insert(

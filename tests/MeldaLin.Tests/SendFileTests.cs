@@ -97,10 +97,10 @@ namespace MeldaLin.Tests
         }
 
         [Fact]
-        public void LinksOfALaterShareAreAddedToTheExistingTable()
+        public void LinksOfALaterShareAreAddedToTheExistingLinkTable()
         {
             Ribbon ribbon = new Ribbon(_settingsService);
-            MailItem mail = new MailItem() { HTMLBody = "<p>Hi</p><table id=\"dowLinkTable\"><tr><td>old</td></tr></table><p>Bye</p>" };
+            MailItem mail = new MailItem() { HTMLBody = "<p>Hi</p><table id=\"dowLinkTable\"><tr><td>old</td></tr></table><table><tr><td>Signature</td></tr></table>" };
             Dictionary<string, PublishContent> links = new Dictionary<string, PublishContent>()
             {
                 { CreateFile("later.txt", 10), new PublishContent() { Url = "https://link/later", ExpirationDate = 86400000L * 365 } }
@@ -109,7 +109,7 @@ namespace MeldaLin.Tests
             mail.HTMLBody = GetShareHtml(ribbon, mail, links) + mail.HTMLBody;
 
             Assert.StartsWith("<p>Hi</p><table id=\"dowLinkTable\"><tr><td>old</td></tr><tr><td><a href=\"https://link/later\">later.txt</a>", mail.HTMLBody);
-            Assert.EndsWith($"{new DateTime(1971, 1, 1, 0, 0, 0, DateTimeKind.Utc).ToLocalTime():dd.MM.yyyy}</td></tr></table><p>Bye</p>", mail.HTMLBody);
+            Assert.EndsWith($"{new DateTime(1971, 1, 1, 0, 0, 0, DateTimeKind.Utc).ToLocalTime():dd.MM.yyyy}</td></tr></table><table><tr><td>Signature</td></tr></table>", mail.HTMLBody);
             Assert.Empty(mail.Attachments);
         }
 
