@@ -70,7 +70,7 @@ namespace Microsoft.Office.Interop.Outlook
         /// </summary>
         public Attachment Add(object Source, object Type, object Position, object DisplayName)
         {
-            Attachment attachment = new Attachment((string)DisplayName, File.ReadAllBytes((string)Source));
+            Attachment attachment = new Attachment(File.ReadAllBytes((string)Source));
             _attachments.Add(attachment);
             return attachment;
         }
@@ -93,13 +93,10 @@ namespace Microsoft.Office.Interop.Outlook
     {
         private readonly byte[] _content;
 
-        public Attachment(string displayName, byte[] content)
+        public Attachment(byte[] content)
         {
-            DisplayName = displayName;
             _content = content;
         }
-
-        public string DisplayName { get; }
 
         public int Size => _content.Length;
 

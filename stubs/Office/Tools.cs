@@ -31,7 +31,7 @@ namespace Microsoft.Office.Tools.Ribbon
     /// <summary>
     /// The designer ribbons of an add-in; none are designed here, so every collection is empty.
     /// </summary>
-    public class RibbonCollectionBase : Collection<object>
+    public class RibbonCollectionBase
     {
         private readonly RibbonFactory _factory;
 
