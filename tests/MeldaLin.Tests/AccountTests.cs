@@ -30,13 +30,22 @@ namespace MeldaLin.Tests
             _settingsService.SaveAccounts(new List<DowAccount>() { new DowAccount() { Name = name, Username = username, Password = password } });
         }
 
-        [Fact]
-        public void DropdownListsTheAccountsAndKeepsTheChosenOneAcrossReloads()
+        /// <summary>
+        /// The ribbon over the stored account Anna and the Universal Client's two connections.
+        /// </summary>
+        private Ribbon LoadRibbon()
         {
             SaveAccount("Anna", "anna@galnelor.example", "secret");
             MainViewModel viewModel = new MainViewModel(_settingsService);
             viewModel.LoadAccounts();
-            Ribbon ribbon = new Ribbon(_settingsService) { MainViewModel = viewModel };
+            return new Ribbon(_settingsService) { MainViewModel = viewModel };
+        }
+
+        [Fact]
+        public void DropdownListsTheAccountsAndKeepsTheChosenOneAcrossReloads()
+        {
+            Ribbon ribbon = LoadRibbon();
+            MainViewModel viewModel = ribbon.MainViewModel;
             ribbon.Ribbon_Load(new TestHost());
 
             int count = ribbon.GetAccountItemCount(_explorer);
@@ -54,10 +63,8 @@ namespace MeldaLin.Tests
         [Fact]
         public void ReloadSelectsTheFirstAccountWhenTheChosenOneIsGoneAndNoneWhenNoAccountIsLeft()
         {
-            SaveAccount("Anna", "anna@galnelor.example", "secret");
-            MainViewModel viewModel = new MainViewModel(_settingsService);
-            viewModel.LoadAccounts();
-            Ribbon ribbon = new Ribbon(_settingsService) { MainViewModel = viewModel };
+            Ribbon ribbon = LoadRibbon();
+            MainViewModel viewModel = ribbon.MainViewModel;
             viewModel.SetSelectedAccount(2);
 
             TestHost.ClearAccounts();
