@@ -391,7 +391,7 @@ namespace MeldaLin
                 string tempPath = ExtractFileResource("DOWLogo_Commercial.png");
                 // Attachments.Add copies the file into the item, so the temp file can be removed
                 // right after.
-                Attachment logo = currentMail.Attachments.Add(tempPath, OlAttachmentType.olEmbeddeditem, null, "GalneLor");
+                Attachment logo = currentMail.Attachments.Add(tempPath, OlAttachmentType.olByValue, null, "GalneLor");
 
                 //Remove logo file from system drive
                 if (File.Exists(tempPath))

@@ -105,7 +105,7 @@ namespace MeldaLin.Rest
             WebClient webClient = new WebClient();
             webClient.Headers["Authorization"] = authHeader;
             webClient.Headers["Content-Type"] = "application/x-www-form-urlencoded";
-            webClient.Headers["UserAgent"] = "DOW Outlook AddIn " + RestService.CLIENT_VERSION;
+            webClient.Headers["User-Agent"] = "DOW Outlook AddIn " + RestService.CLIENT_VERSION;
 
             // The body is form-urlencoded. Escaping keeps characters like '&' or '=' in the
             // credentials from splitting or adding fields.
@@ -134,7 +134,7 @@ namespace MeldaLin.Rest
             WebClient webClient = new WebClient();
 
             webClient.Headers["Content-Type"] = "application/json";
-            webClient.Headers["UserAgent"] = "DriveOnWeb .NET " + RestService.CLIENT_VERSION;
+            webClient.Headers["User-Agent"] = "DriveOnWeb .NET " + RestService.CLIENT_VERSION;
             webClient.Encoding = Encoding.UTF8;
 
             return webClient;
@@ -351,11 +351,23 @@ namespace MeldaLin.Rest
                 var webException = ex as WebException;
                 if (webException != null && webException.Response != null)
                 {
-                    dynamic err = JsonConvert.DeserializeObject(new StreamReader(webException.Response.GetResponseStream()).ReadToEnd());
-
-                    if (err != null && err.message != null)
+                    using (var reader = new StreamReader(webException.Response.GetResponseStream()))
                     {
-                        result.ServerMessage = err.message;
+                        // An error body that isn't JSON, such as a proxy's HTML page, leaves
+                        // ServerMessage empty.
+                        dynamic err = null;
+                        try
+                        {
+                            err = JsonConvert.DeserializeObject(reader.ReadToEnd());
+                        }
+                        catch (JsonException)
+                        {
+                        }
+
+                        if (err != null && err.message != null)
+                        {
+                            result.ServerMessage = err.message;
+                        }
                     }
                 }
             }

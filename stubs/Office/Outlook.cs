@@ -55,7 +55,7 @@ namespace Microsoft.Office.Interop.Outlook
 
     public enum OlAttachmentType
     {
-        olEmbeddeditem = 5
+        olByValue = 1
     }
 
     /// <summary>

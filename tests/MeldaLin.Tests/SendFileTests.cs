@@ -142,6 +142,31 @@ namespace MeldaLin.Tests
         }
 
         [Fact]
+        public async Task AnErrorPageThatIsNotJsonComesBackAsAFailure()
+        {
+            MainViewModel viewModel = SignIn("anna", "secret");
+            _server.Dispose();
+
+            using (HttpListener proxy = new HttpListener())
+            {
+                proxy.Prefixes.Add(_server.Url + "/");
+                proxy.Start();
+                Task answer = proxy.GetContextAsync().ContinueWith(request =>
+                {
+                    request.Result.Response.StatusCode = 502;
+                    using (StreamWriter writer = new StreamWriter(request.Result.Response.OutputStream))
+                    {
+                        writer.Write("<html><body>Bad Gateway</body></html>");
+                    }
+                });
+
+                RestResult<PublishResult> result = await viewModel.ShareFileAsync(CreateFile("a.txt", 10), new MailItem(), null);
+
+                Assert.Equal((HttpStatusCode.BadGateway, null), (result.HttpStatusCode, result.ServerMessage));
+            }
+        }
+
+        [Fact]
         public async Task FolderInfoPublishAndDroppointCallsReachTheServer()
         {
             RestService restService = new RestService(_server.Url + "/", "anna", "secret");
