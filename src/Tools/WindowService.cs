@@ -31,9 +31,9 @@ namespace MeldaLin.Tools
         public static IntPtr GetActiveWindowHandle()
         {
             //get outlook explorer handle
-            var ar = Globals.ThisAddIn.Application.ActiveWindow();
-            var owin = new  OfficeWin32Window(ar);
-            return owin.Handle;            
+            var activeWindow = Globals.ThisAddIn.Application.ActiveWindow();
+            var officeWindow = new  OfficeWin32Window(activeWindow);
+            return officeWindow.Handle;            
         }        
        public static void SetActiveWindowOwner(Window window)
         {
