@@ -27,7 +27,7 @@ namespace MeldaLin.Tools
             // The static list is reloaded on every call, so it always holds the result of the
             // latest database read.
             UniversalClientImportedAccountList = DatabaseHelper.GetUniversalClientConnections();
-            List<DowAccount> duplicatedAcc = new List<DowAccount>();
+            List<DowAccount> importedAccounts = new List<DowAccount>();
             foreach (DowClientAccount account in UniversalClientImportedAccountList)
             {
                 // Registry accounts take precedence, so an imported account whose username matches
@@ -39,10 +39,10 @@ namespace MeldaLin.Tools
                     acc.Username = account.Username;
                     acc.Password = account.Password;
                     acc.IsImported = true;
-                    duplicatedAcc.Add(acc);
+                    importedAccounts.Add(acc);
                 }
             }
-            dowAccounts.AddRange(duplicatedAcc);
+            dowAccounts.AddRange(importedAccounts);
             // False sorts before true, so registry accounts come first and imported ones after,
             // each group ordered by name. For example, registry "Beta" and imported "Alpha" give
             // Beta, then Alpha.
@@ -115,16 +115,16 @@ namespace MeldaLin.Tools
             ObservableCollection<DowAccount> obsAccounts, 
             List<DowAccount> lAccounts)
         {
-            List<DowClientAccount> uClient = DatabaseHelper.GetUniversalClientConnections();
+            List<DowClientAccount> clientAccounts = DatabaseHelper.GetUniversalClientConnections();
             // An empty result from the client database only shows a message and adds nothing.
-            if (uClient.Count == 0)
+            if (clientAccounts.Count == 0)
             {
                 MessageBox.Show(Strings.Settings_ImportAccount_NoConnections);
                 return;
             }
             else
             {
-                foreach (DowClientAccount item in uClient)
+                foreach (DowClientAccount item in clientAccounts)
                 {
                     // Duplicates are judged against lAccounts alone, so it must hold the same
                     // accounts as obsAccounts.
