@@ -366,11 +366,11 @@ namespace MeldaLin
             // which can move the printed day.
             DateTime time = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             time = time.AddMilliseconds(expirationDate.Value);
-            DateTime timeUTC = time.ToLocalTime();
+            DateTime localTime = time.ToLocalTime();
 
             // The dots are literal in this format, so the day.month.year layout is the same in
             // every culture.
-            return timeUTC.ToString("dd.MM.yyyy");
+            return localTime.ToString("dd.MM.yyyy");
         }
 
         /// <summary>
@@ -425,35 +425,35 @@ namespace MeldaLin
         /// <summary>
         /// Extracts embedded file of the assembly to disk an returns the physical file path.
         /// </summary>
-        /// <param name="resource_name"></param>
+        /// <param name="resourceName"></param>
         /// <returns></returns>
-        private string ExtractFileResource(string resource_name)
+        private string ExtractFileResource(string resourceName)
         {
             string tempPath = "";
             try
             {
                 // The name in the temp folder is fixed, so a copy from an earlier call is deleted
                 // before writing.
-                tempPath = Path.GetTempPath() + resource_name;
+                tempPath = Path.GetTempPath() + resourceName;
 
                 //Delete file if it already exist
                 if (File.Exists(tempPath))
                     File.Delete(tempPath);
 
                 //Write embedded file to disk
-                using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("MeldaLin.Resources." + resource_name))
+                using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("MeldaLin.Resources." + resourceName))
                 {
                     if (stream == null)
                     { 
-                        throw new System.Exception($"No such resource: '{resource_name}'"); 
+                        throw new System.Exception($"No such resource: '{resourceName}'"); 
                     }
 
-                    byte[] ba = new byte[stream.Length];
-                    stream.Read(ba, 0, Convert.ToInt32(stream.Length));
+                    byte[] buffer = new byte[stream.Length];
+                    stream.Read(buffer, 0, Convert.ToInt32(stream.Length));
 
                     using (FileStream fs = File.Create(tempPath))
                     {
-                        fs.Write(ba, 0, Convert.ToInt32(stream.Length));
+                        fs.Write(buffer, 0, Convert.ToInt32(stream.Length));
                         fs.Close();
                     }
                 }
@@ -462,7 +462,7 @@ namespace MeldaLin
             {
                 // Any failure, including a missing resource, is rethrown as one exception naming
                 // both the resource and the target path.
-                throw new System.Exception($"Can't extract resource '{resource_name}' to file '{tempPath}': {ex.Message}", ex);
+                throw new System.Exception($"Can't extract resource '{resourceName}' to file '{tempPath}': {ex.Message}", ex);
             }
 
             return tempPath;
