@@ -337,8 +337,7 @@ namespace MeldaLin.Rest
                     data = await PerformRequest(uri, requestMethod, requestData);
                 }
 
-                var resultObject = JsonConvert.DeserializeObject<T>(data);
-                result.ResultObject = resultObject;
+                result.ResultObject = JsonConvert.DeserializeObject<T>(data);
             }
             catch (Exception ex)
             {
@@ -418,8 +417,7 @@ namespace MeldaLin.Rest
                             // null for a server-side error.
                             result.HttpStatusCode = message.StatusCode;
                             var restData = await message.Content.ReadAsStringAsync();
-                            var resultObject = JsonConvert.DeserializeObject<T>(restData);
-                            result.ResultObject = resultObject;
+                            result.ResultObject = JsonConvert.DeserializeObject<T>(restData);
                         }
                     }
                 }
@@ -443,8 +441,7 @@ namespace MeldaLin.Rest
         private async Task<string> PerformGetRequest(string uri)
         {
             WebClient wc = CreateAuthenticatedWebClient();
-            string result = await wc.DownloadStringTaskAsync(uri);
-            return result;
+            return await wc.DownloadStringTaskAsync(uri);
         }
 
         /// <summary>
@@ -458,8 +455,7 @@ namespace MeldaLin.Rest
         {
             WebClient wc = CreateAuthenticatedWebClient();
 
-            string result = await wc.UploadStringTaskAsync(uri, method, JsonConvert.SerializeObject(body));
-            return result;
+            return await wc.UploadStringTaskAsync(uri, method, JsonConvert.SerializeObject(body));
         }
 
         /// <summary>
@@ -469,11 +465,11 @@ namespace MeldaLin.Rest
         /// <returns>the status code or null</returns>
         private HttpStatusCode? GetStatusCodeFromException(Exception e)
         {
-            if (e is WebException && (e as WebException).Response is HttpWebResponse)
+            if (e is WebException webException && webException.Response is HttpWebResponse response)
             {
                 // Both checks have to pass, because a WebException can carry no response at all,
                 // for example after a connection failure.
-                return ((HttpWebResponse)(e as WebException).Response)?.StatusCode;
+                return response.StatusCode;
             }
 
             return null;
