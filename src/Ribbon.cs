@@ -251,8 +251,8 @@ namespace MeldaLin
                 //Add existing dow file links
                 html.Append(currentMail.HTMLBody);
 
-                //Get html of tables
-                int lastIndex = currentMail.HTMLBody.IndexOf("</table>", currentMail.HTMLBody.IndexOf("<table id=\"dowLinkTable\">"));
+                //Find the end of the link table
+                int linkTableEnd = currentMail.HTMLBody.IndexOf("</table>", currentMail.HTMLBody.IndexOf("<table id=\"dowLinkTable\">"));
 
                 //Add row for each dow file link at the end of existing table
                 foreach (var file in resultLinks)
@@ -262,10 +262,10 @@ namespace MeldaLin
 
                     // Every row is inserted at the same index before the "</table>" that closes the
                     // link table, so rows added in one call end up in reverse enumeration order. Each
-                    // insert only shifts text after lastIndex, so the index stays valid across the
+                    // insert only shifts text after linkTableEnd, so the index stays valid across the
                     // loop.
                     html.Insert(
-                        lastIndex,
+                        linkTableEnd,
                         $"<tr>" +
                             $"<td><a href=\"{file.Value.Url}\">{Path.GetFileName(file.Key)}</a></td>" +
                             $"<td style=\"text-align:right\">{fileSizeString}</td>" +
